@@ -1,0 +1,9 @@
+namespace ixbenex.Exceptions
+{
+    public class CommonErrorCodes
+    {
+        public CommonErrorCodes()
+        {
+        }
+    }
+}

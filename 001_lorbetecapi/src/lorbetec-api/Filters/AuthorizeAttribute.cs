@@ -1,0 +1,46 @@
+using ixbenex.Helpers;
+using norsatec_common_lib.Admin.Api.AuthApiUtils;
+using norsatec_common_lib.Common.Api.AuthApiUtils;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Filters;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Net.Http.Headers;
+using System.Net.Http;
+using System.Threading.Tasks;
+using AppParams = ixbenex.Models.AppParams;
+
+namespace ixbenex.Filters
+{
+    public class AuthorizeAttribute : System.Attribute, IAsyncAuthorizationFilter
+    {
+        private readonly string mHeaderNorsatecToken = "NORSATEC-TOKEN";
+        public AuthorizeAttribute()
+        {
+        }
+
+        public async Task OnAuthorizationAsync(AuthorizationFilterContext context)
+        {
+            if (!context.HttpContext.Request.Headers.ContainsKey(HeaderNames.Authorization))
+            {
+                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                return;
+            }
+
+            //Vérification du token d'api via AuthApi
+            IHttpClientFactory mHttpClientFactory = context.HttpContext.RequestServices.GetService<IHttpClientFactory>();
+            string mRemoteApiUrl = context.HttpContext.GetHostAddress();
+            string accessToken = context.HttpContext.Request.Headers[HeaderNames.Authorization].ToString().Split(' ')[1];
+            var authApiUtils = new cclAuthApiUtils(mHttpClientFactory, mRemoteApiUrl);
+            string appToken = await authApiUtils.doGetAppTokenAction_cclAuthApiUtils(norsatec_common_lib.Common.Models.NORSATEC_APPLICATION_ID.NORSATEC_HUB);
+            var user = await authApiUtils.doGetUserByTokenAction_cclAuthApiUtils(appToken, accessToken);
+            if (user == null)
+            {
+                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                return;
+            }
+            
+            //Ajout de l'utilisateur authentifié au context HTTP de la requête pour utilisation dans la logique du contrôleur
+            context.HttpContext.Items["User"] = user;
+        }
+    }
+}

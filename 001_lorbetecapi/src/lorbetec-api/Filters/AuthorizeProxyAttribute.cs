@@ -1,0 +1,42 @@
+using ixbenex.Models;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Filters;
+using System.Threading.Tasks;
+
+namespace ixbenex.Filters
+{
+    public class AuthorizeProxyAttribute : System.Attribute, IAsyncAuthorizationFilter
+    {
+        private string XSRF_RP_HEADER_NAME = "XSRF-RP";
+        private string ACCESS_TOKEN_RP_HEADER_NAME = "ACCESS-TOKEN-RP";
+        private string REMOTE_CLOUD_API_HEADER_NAME = "REMOTE-CLOUD-API";
+
+        public AuthorizeProxyAttribute()
+        {
+        }
+
+        public async Task OnAuthorizationAsync(AuthorizationFilterContext context)
+        {
+            if (!context.HttpContext.Request.Headers.ContainsKey(XSRF_RP_HEADER_NAME))
+            {
+                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                return;
+            }
+
+            if (!context.HttpContext.Request.Headers.ContainsKey(ACCESS_TOKEN_RP_HEADER_NAME))
+            {
+                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                return;
+            }
+
+            if (AppParams.D_MODE == AppParams.APP_MODE.SAAS)
+            {
+                if (!context.HttpContext.Request.Headers.ContainsKey(REMOTE_CLOUD_API_HEADER_NAME))
+                {
+                    context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                    return;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using QualeVik.Models;
+using System.Collections.Generic;
+
+#nullable disable
+
+namespace QualeVik.Entities
+{
+    public class StartupInfos_MouvementsCpta_DS_GRAND_LIVRE_ANALYTIQUE
+    {
+        public List<AbsColumn> mCOLONNES { get; set; }
+        public List<AbsColumn> mCOLONNES_DIMENSIONS { get; set; }
+        public List<AbsColumn> mCOLONNES_VALEURS { get; set; }
+        public List<AbsDataOptionItem> mPERIODES_CIBLEES { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using QualeVik.Models;
+using System.Collections.Generic;
+
+#nullable disable
+
+namespace QualeVik.Entities
+{
+    public class StartupInfos_SituationCpta_DS_JUSTIFICATIF_SOLDE_TIERS
+    {
+        public List<AbsColumn> mCOLONNES { get; set; }
+        public List<AbsColumn> mCOLONNES_DIMENSIONS { get; set; }
+        public List<AbsColumn> mCOLONNES_VALEURS { get; set; }
+        public List<AbsDataOptionItem> mTYPES_TIERS { get; set; }
+    }
+}

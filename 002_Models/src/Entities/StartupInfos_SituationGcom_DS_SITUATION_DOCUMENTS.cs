@@ -1,0 +1,16 @@
+using QualeVik.Models;
+using System.Collections.Generic;
+
+#nullable disable
+
+namespace QualeVik.Entities
+{
+    public class StartupInfos_SituationGcom_DS_SITUATION_DOCUMENTS
+    {
+        public List<AbsColumn> mCOLONNES { get; set; }
+        public List<AbsColumn> mCOLONNES_DIMENSIONS { get; set; }
+        public List<AbsColumn> mCOLONNES_VALEURS { get; set; }
+        public List<AbsDataOptionItem> mTYPES_ECHEANCES { get; set; }
+        public List<AbsDataOptionItem> mTYPES_TIERS { get; set; }
+    }
+}

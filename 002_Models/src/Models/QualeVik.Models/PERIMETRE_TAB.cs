@@ -1,0 +1,11 @@
+namespace QualeVik.Models
+{
+	public enum PERIMETRE_TAB
+	{
+		MOUVEMENTS_GCOM = 0,
+		SITUATION_GCOM = 10,
+		SITUATION_CPTA = 100,
+		MOUVEMENTS_CPTA = 200,
+		MOUVEMENTS_PAIE = 1000
+	}
+}

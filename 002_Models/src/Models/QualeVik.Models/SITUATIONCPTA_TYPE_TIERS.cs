@@ -1,0 +1,8 @@
+namespace QualeVik.Models
+{
+	public enum SITUATIONCPTA_TYPE_TIERS
+	{
+		CLIENT = 0,
+		FOURNISSEUR = 1
+	}
+}

@@ -1,0 +1,14 @@
+namespace QualeVik.Models
+{
+	public enum SITUATIONGCOM_PERIODE_CIBLEE
+	{
+		AUJOURDHUI = 0,
+		CETTE_SEMAINE = 1,
+		CE_MOIS = 2,
+		CE_TRIMESTRE = 3,
+		CE_SEMESTRE = 4,
+		CETTE_ANNEE = 5,
+		PERSONNALISEE = 6,
+		JUSQUA_AUJOURDHUI = 7
+	}
+}

@@ -1,0 +1,10 @@
+namespace QualeVik.Models
+{
+	public enum SITUATIONGCOM_TYPE_ECHEANCE
+	{
+		TOUTES_ECHEANCES = 0,
+		ECHEANCES_NON_SOLDEES = 1,
+		ECHUES = 2,
+		NON_ECHUES = 3
+	}
+}

@@ -1,0 +1,8 @@
+namespace QualeVik.Models
+{
+	public enum TYPE_MULTIPERIODE_MODE
+	{
+		PRECEDENT,
+		ULTERIEUR
+	}
+}
