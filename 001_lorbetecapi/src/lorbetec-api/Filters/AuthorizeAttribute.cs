@@ -1,5 +1,4 @@
 using ixbenex.Helpers;
-using norsatec_common_lib.Admin.Api.AuthApiUtils;
 using norsatec_common_lib.Common.Api.AuthApiUtils;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;

@@ -1,7 +1,6 @@
 using ixbenex.Helpers;
 using ixbenex.Models;
 using norsatec_common_lib.Common.Models;
-using norsatec_common_lib.Common.Utils.string_cipher;
 using norsatec_common_lib.Utils;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
@@ -55,7 +54,7 @@ namespace ixbenex.Data.Dao
                     appToken.TENANT_ID = reader.getSafeString("TENANT_ID");
                     var strParams = reader.getSafeString("APP_TOKEN_PARAMS");
                     if (!string.IsNullOrEmpty(strParams) && !string.IsNullOrEmpty(_commonEncryptionKey))
-                        appToken.APP_TOKEN_PARAMS = JsonConvert.DeserializeObject<Model_AppTokenParams>(cclStringCipherUtils.Decrypt(strParams, _commonEncryptionKey));
+                        appToken.APP_TOKEN_PARAMS = JsonConvert.DeserializeObject<Model_AppTokenParams>(mStringTokenCipher.Decrypt(strParams, _commonEncryptionKey));
                 }
             });
             return appToken;

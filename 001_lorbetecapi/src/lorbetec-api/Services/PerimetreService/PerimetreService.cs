@@ -55,7 +55,7 @@ namespace ixbenex.Services.PerimetreService
                 : null;
 
             // 1 - Récupération de la licence applicative courante
-            Licence_Model licenceInfos = mNorsatecCoreLib.doGetLicenceAction_cclNorsatecLicenceUtils(NORSATEC_APPLICATION_ID.TALSAFEN);
+            ClientLicenceDatas licenceInfos = mNorsatecCoreLib.doGetLicenceAction_cclNorsatecLicenceUtils(NORSATEC_APPLICATION_ID.TALSAFEN);
 
             // 2 - Récupération des informations liées au startup
             StartupInfos_Perimetre startupInfos = new StartupInfos_Perimetre();
@@ -84,7 +84,7 @@ namespace ixbenex.Services.PerimetreService
                 : null;
 
             // 1 - Récupération de la licence applicative courante
-            Licence_Model licenceInfos = mNorsatecCoreLib.doGetLicenceAction_cclNorsatecLicenceUtils(NORSATEC_APPLICATION_ID.TALSAFEN);
+            ClientLicenceDatas licenceInfos = mNorsatecCoreLib.doGetLicenceAction_cclNorsatecLicenceUtils(NORSATEC_APPLICATION_ID.TALSAFEN);
             if (
                 (_perimetreAnalyse.CONTEXT_ID == TALSAFEN_CONTEXT.GCOM_MOUVEMENTS || _perimetreAnalyse.CONTEXT_ID == TALSAFEN_CONTEXT.GCOM_SITUATION)
                 && !licenceInfos.CONNECTEUR_IDS.Contains(Enum_Connecteur.GESCOM))

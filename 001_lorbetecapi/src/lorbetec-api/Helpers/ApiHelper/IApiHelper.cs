@@ -1,0 +1,8 @@
+namespace ixbenex.Helpers.ApiHelper
+{
+    public interface IApiHelper
+    {
+        string RemoteApiUrl { get; }
+        string TalsaFenApiUrl { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ixbenex.ReqParams
+{
+    public class ReqParams_RefreshToken
+    {
+        public string AccessToken { get; set; }
+        public string RefreshToken { get; set; }
+    }
+}

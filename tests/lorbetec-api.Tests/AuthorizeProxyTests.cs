@@ -1,0 +1,32 @@
+using ixbenex.Models;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace lorbetec_api.Tests
+{
+    public class AuthorizeProxyTests
+    {
+        [Fact]
+        public async Task ProxyActionWithoutItsHeadersAnswers401()
+        {
+            using (ApiFactory api = new ApiFactory(AppParams.APP_MODE.ONPREMISE))
+            {
+                HttpResponseMessage response = await api.CreateClient().SendAsync(ApiFactory.Request(HttpMethod.Get,
+                    "api/Alias/doGetAliasesAction_Alias", new Dictionary<string, string>() { { "ACCESS-TOKEN-RP", "token" } }));
+                Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+            }
+
+            using (ApiFactory api = new ApiFactory(AppParams.APP_MODE.SAAS))
+            {
+                HttpResponseMessage response = await api.CreateClient().SendAsync(ApiFactory.Request(HttpMethod.Get,
+                    "api/PerimetreBuilder/doGetStartupInfosAction_PerimeterBuilder",
+                    new Dictionary<string, string>() { { "XSRF-RP", "xsrf" }, { "ACCESS-TOKEN-RP", "token" }, { "TARGETIDENTIFIER", "T1" } }));
+                Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+                Assert.Equal(AppParams.APP_MODE.SAAS, AppParams.D_MODE);
+            }
+        }
+    }
+}
