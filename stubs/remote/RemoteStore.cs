@@ -2,6 +2,7 @@
 // the app tokens. Users and their aliases come from users.json; everything else is made by the requests.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using QualeVik.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +38,9 @@ namespace stubs_remote
             { "CC_APPS_TOKENS", new List<Dictionary<string, object>>() }
         };
 
+        private readonly Dictionary<long, DbmPerimetreAnalyse> mPerimetres = new Dictionary<long, DbmPerimetreAnalyse>();
+        private long mLastPerimetreId;
+
         public RemoteStore(string _usersFile)
         {
             mUsers = JsonConvert.DeserializeObject<List<JObject>>(File.ReadAllText(_usersFile)).ToDictionary(u => (string)u["USERNAME"]);
@@ -45,6 +49,14 @@ namespace stubs_remote
         public static string NewToken()
         {
             return Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
+        }
+
+        //Une requête initialisée par ses propres valeurs par défaut (doInitWithDefaults)
+        public static T Defaults<T>() where T : new()
+        {
+            T dataSet = new T();
+            ((dynamic)dataSet).doInitWithDefaults();
+            return dataSet;
         }
 
         public JObject GetUser(string _username)
@@ -123,6 +135,49 @@ namespace stubs_remote
                 return mTables.TryGetValue(_table, out List<Dictionary<string, object>> rows)
                     ? rows.Where(r => Equals(r[_keyColumn], _keyValue)).ToList()
                     : new List<Dictionary<string, object>>();
+            }
+        }
+
+        //Enregistrement : ID 0 => nouveau périmètre (nouvel ID, requêtes par défaut), sinon remplace celui enregistré
+        public DbmPerimetreAnalyse doSavePerimetre(DbmPerimetreAnalyse _perimetre, string _username)
+        {
+            lock (mLock)
+            {
+                if (_perimetre.ID == 0)
+                {
+                    _perimetre.ID = ++mLastPerimetreId;
+                    _perimetre.USERNAME = _username;
+                    _perimetre.DATE_CREATION = DateTime.Now;
+                    switch (_perimetre.CONTEXT_ID)
+                    {
+                        case TALSAFEN_CONTEXT.GCOM_MOUVEMENTS:
+                            _perimetre.PERIMETRE_GCOM ??= new DbmPerimetreAnalyse_Gcom();
+                            _perimetre.PERIMETRE_GCOM.DS_VENTE = Defaults<DbmPerimetreAnalyse_Gcom_DS_VENTE>();
+                            _perimetre.PERIMETRE_GCOM.DS_ACHAT = Defaults<DbmPerimetreAnalyse_Gcom_DS_ACHAT>();
+                            _perimetre.PERIMETRE_GCOM.DS_STOCK_MVTS = Defaults<DbmPerimetreAnalyse_Gcom_DS_STOCK_MVTS>();
+                            break;
+                        case TALSAFEN_CONTEXT.GCOM_SITUATION:
+                            _perimetre.PERIMETRE_SITUATIONGCOM ??= new DbmPerimetreAnalyse_SituationGcom();
+                            _perimetre.PERIMETRE_SITUATIONGCOM.DS_SITUATION_DOCUMENTS = Defaults<DbmPerimetreAnalyse_SituationGcom_DS_SITUATION_DOCUMENTS>();
+                            _perimetre.PERIMETRE_SITUATIONGCOM.DS_BALANCE_AGEE = Defaults<DbmPerimetreAnalyse_SituationGcom_DS_BALANCE_AGEE>();
+                            _perimetre.PERIMETRE_SITUATIONGCOM.DS_EXTRAIT_COMPTE = Defaults<DbmPerimetreAnalyse_SituationGcom_DS_EXTRAIT_COMPTE>();
+                            _perimetre.PERIMETRE_SITUATIONGCOM.DS_LISTE_REGLEMENTS = Defaults<DbmPerimetreAnalyse_SituationGcom_DS_LISTE_REGLEMENTS>();
+                            break;
+                        case TALSAFEN_CONTEXT.CPTA_MOUVEMENTS:
+                            _perimetre.PERIMETRE_MOUVEMENTSCPTA ??= new DbmPerimetreAnalyse_MouvementsCpta();
+                            _perimetre.PERIMETRE_MOUVEMENTSCPTA.DS_GRAND_LIVRE_GENERAL = Defaults<DbmPerimetreAnalyse_MouvementsCpta_DS_GRAND_LIVRE_GENERAL>();
+                            _perimetre.PERIMETRE_MOUVEMENTSCPTA.DS_GRAND_LIVRE_ANALYTIQUE = Defaults<DbmPerimetreAnalyse_MouvementsCpta_DS_GRAND_LIVRE_ANALYTIQUE>();
+                            break;
+                        case TALSAFEN_CONTEXT.CPTA_SITUATION:
+                            _perimetre.PERIMETRE_SITUATIONCPTA ??= new DbmPerimetreAnalyse_SituationCpta();
+                            _perimetre.PERIMETRE_SITUATIONCPTA.DS_JUSTIFICATIF_SOLDE_TIERS = Defaults<DbmPerimetreAnalyse_SituationCpta_DS_JUSTIFICATIF_SOLDE_TIERS>();
+                            _perimetre.PERIMETRE_SITUATIONCPTA.DS_GRAND_LIVRE_TIERS = Defaults<DbmPerimetreAnalyse_SituationCpta_DS_GRAND_LIVRE_TIERS>();
+                            _perimetre.PERIMETRE_SITUATIONCPTA.DS_BALANCE_AGEE_TIERS = Defaults<DbmPerimetreAnalyse_SituationCpta_DS_BALANCE_AGEE_TIERS>();
+                            break;
+                    }
+                }
+                mPerimetres[_perimetre.ID] = _perimetre;
+                return _perimetre;
             }
         }
     }

@@ -74,13 +74,23 @@ namespace lorbetec_api.Tests
         }
 
         //Connexion comme le front : identifiants chiffrés RSA avec la clé publique du stand-in
-        public async Task<HttpResponseMessage> Login(string _username, string _password, Dictionary<string, string> _headers = null)
+        public async Task<HttpResponseMessage> Login(string _username, string _password)
         {
             using RSA rsa = RSA.Create();
             rsa.ImportFromPem(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/libs/keys/public.pem")));
             Func<string, string> encrypt = text => Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(text), RSAEncryptionPadding.Pkcs1));
-            return await CreateClient().SendAsync(Request(HttpMethod.Post, "api/Auth/Login", _headers ?? new Dictionary<string, string>(),
+            return await CreateClient().SendAsync(Request(HttpMethod.Post, "api/Auth/Login", new Dictionary<string, string>() { { "REMOTE-CLOUD-API", RemoteUrl } },
                 Json(new { UserName = encrypt(_username), Password = encrypt(_password) })));
+        }
+
+        //En-têtes des actions mandatées, après connexion
+        public async Task<Dictionary<string, string>> SignIn(string _username, string _password)
+        {
+            AppAuthenticatedToken token = await Read<AppAuthenticatedToken>(await Login(_username, _password));
+            return new Dictionary<string, string>()
+            {
+                { "XSRF-RP", token.XsrfRPToken }, { "ACCESS-TOKEN-RP", token.AccessTokenRP }, { "TARGETIDENTIFIER", "BIJOU" }, { "REMOTE-CLOUD-API", RemoteUrl }
+            };
         }
 
         private static int FreePort()

@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using norsatec_common_lib.Common.Models;
 using stubs_remote;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -31,8 +30,7 @@ namespace lorbetec_api.Tests
 
             using (ApiFactory api = new ApiFactory(AppParams.APP_MODE.SAAS))
             {
-                AppAuthenticatedToken token = await ApiFactory.Read<AppAuthenticatedToken>(await api.Login("bruno", "bruno-secret",
-                    new Dictionary<string, string>() { { "REMOTE-CLOUD-API", ApiFactory.RemoteUrl } }));
+                AppAuthenticatedToken token = await ApiFactory.Read<AppAuthenticatedToken>(await api.Login("bruno", "bruno-secret"));
                 Assert.Equal("bruno", token.User.USERNAME);
                 Assert.Equal(StoredAppToken("CC_APPS_TOKENS", token.User.XSRF_APP_TOKEN_ID), token.XsrfRPToken);
             }

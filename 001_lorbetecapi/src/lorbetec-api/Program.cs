@@ -14,6 +14,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using System;
 using System.IO;
 
@@ -29,7 +30,7 @@ namespace ixbenex
             string rsaPrivateKeyFile = Path.Combine(builder.Environment.ContentRootPath, builder.Configuration["RsaPrivateKeyFile"]);
 
             #region SERVICES
-            builder.Services.AddControllers().AddNewtonsoftJson();
+            builder.Services.AddControllers().AddNewtonsoftJson(options => options.SerializerSettings.ContractResolver = new DefaultContractResolver());
             builder.Services.AddHttpClient();
             builder.Services.AddHttpContextAccessor();
             builder.Services.AddSingleton<IRSAHelper>(new RSAHelper(rsaPrivateKeyFile));
