@@ -7,6 +7,7 @@ using ixbenex.Models;
 using ixbenex.Services.AliasService;
 using ixbenex.Services.AuthService;
 using ixbenex.Services.PerimeterBuilderServices;
+using ixbenex.Services.PerimetreService;
 using norsatec_common_lib.Common.Libs.NorsatecCoreLib;
 using norsatec_common_lib.Common.Utils.DbnConnectionUtils;
 using Microsoft.AspNetCore.Builder;
@@ -42,6 +43,7 @@ namespace ixbenex
             builder.Services.AddScoped<IAuthService, AuthService>();
             builder.Services.AddScoped<IAliasService, AliasService>();
             builder.Services.AddScoped<IPerimeterBuilderServices, PerimeterBuilderServices>();
+            builder.Services.AddScoped<IPerimetreService, PerimetreService>();
             #endregion
 
             WebApplication app = builder.Build();
