@@ -103,7 +103,7 @@ namespace stubs_remote
         private static async Task Send(NetworkStream _stream, byte[] _message)
         {
             byte packetId = 1;
-            for (int offset = 0; offset < _message.Length || offset == 0; offset += PacketSize - 8)
+            for (int offset = 0; ; offset += PacketSize - 8)
             {
                 int length = Math.Min(PacketSize - 8, _message.Length - offset);
                 bool last = offset + length >= _message.Length;
