@@ -38,12 +38,15 @@ namespace lorbetec_api.Tests
                 { "D_MODE", _mode.ToString() },
                 { "RemoteApiUrl", RemoteUrl },
                 { "TalsaFenApiUrl", RemoteUrl },
+                { "RemoteCloudApiUrls:0", RemoteUrl },
                 { "ConnectionStrings:AppTokens", string.Format("Server=localhost,{0};User Id=lorbetec;Password=lorbetec;Encrypt=false", Remote.Configuration["TdsPort"]) }
             };
         }
 
         public static WebApplication Remote => mRemote.Value;
         public static string RemoteUrl => "http://localhost:" + Remote.Configuration["HttpPort"];
+        //Le même stand-in sous une URL absente de RemoteCloudApiUrls
+        public static string UnlistedRemoteUrl => "http://127.0.0.1:" + Remote.Configuration["HttpPort"];
 
         protected override void ConfigureWebHost(IWebHostBuilder _builder)
         {
@@ -74,12 +77,12 @@ namespace lorbetec_api.Tests
         }
 
         //Connexion comme le front : identifiants chiffrés RSA avec la clé publique du stand-in
-        public async Task<HttpResponseMessage> Login(string _username, string _password)
+        public async Task<HttpResponseMessage> Login(string _username, string _password, string _remoteCloudApi = null)
         {
             using RSA rsa = RSA.Create();
             rsa.ImportFromPem(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/libs/keys/public.pem")));
             Func<string, string> encrypt = text => Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes(text), RSAEncryptionPadding.Pkcs1));
-            return await CreateClient().SendAsync(Request(HttpMethod.Post, "api/Auth/Login", new Dictionary<string, string>() { { "REMOTE-CLOUD-API", RemoteUrl } },
+            return await CreateClient().SendAsync(Request(HttpMethod.Post, "api/Auth/Login", new Dictionary<string, string>() { { "REMOTE-CLOUD-API", _remoteCloudApi ?? RemoteUrl } },
                 Json(new { UserName = encrypt(_username), Password = encrypt(_password) })));
         }
 

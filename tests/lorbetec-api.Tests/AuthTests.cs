@@ -33,6 +33,11 @@ namespace lorbetec_api.Tests
                 AppAuthenticatedToken token = await ApiFactory.Read<AppAuthenticatedToken>(await api.Login("bruno", "bruno-secret"));
                 Assert.Equal("bruno", token.User.USERNAME);
                 Assert.Equal(StoredAppToken("CC_APPS_TOKENS", token.User.XSRF_APP_TOKEN_ID), token.XsrfRPToken);
+
+                //SAAS : les identifiants ne partent que vers une API TalsaFen de RemoteCloudApiUrls
+                HttpResponseMessage response = await api.Login("bruno", "bruno-secret", ApiFactory.UnlistedRemoteUrl);
+                Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+                Assert.Equal("L'API TalsaFen demandée n'est pas autorisée.", (string)(await ApiFactory.Read<JObject>(response))["ErrorDescription"]);
             }
         }
 

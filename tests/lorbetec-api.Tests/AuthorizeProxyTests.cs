@@ -26,6 +26,12 @@ namespace lorbetec_api.Tests
                     new Dictionary<string, string>() { { "XSRF-RP", "xsrf" }, { "ACCESS-TOKEN-RP", "token" }, { "TARGETIDENTIFIER", "T1" } }));
                 Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
                 Assert.Equal(AppParams.APP_MODE.SAAS, AppParams.D_MODE);
+
+                //Un REMOTE-CLOUD-API absent de RemoteCloudApiUrls : rien n'est mandaté
+                Dictionary<string, string> headers = await api.SignIn("alice", "alice-secret");
+                headers["REMOTE-CLOUD-API"] = ApiFactory.UnlistedRemoteUrl;
+                response = await api.CreateClient().SendAsync(ApiFactory.Request(HttpMethod.Get, "api/Alias/doGetAliasesAction_Alias", headers));
+                Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
             }
         }
     }

@@ -1,3 +1,4 @@
+using ixbenex.Helpers;
 using ixbenex.Models;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
@@ -31,7 +32,7 @@ namespace ixbenex.Filters
 
             if (AppParams.D_MODE == AppParams.APP_MODE.SAAS)
             {
-                if (!context.HttpContext.Request.Headers.ContainsKey(REMOTE_CLOUD_API_HEADER_NAME))
+                if (!context.HttpContext.Request.Headers.ContainsKey(REMOTE_CLOUD_API_HEADER_NAME) || !context.HttpContext.IsAllowedRemoteCloudApi())
                 {
                     context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
                     return;

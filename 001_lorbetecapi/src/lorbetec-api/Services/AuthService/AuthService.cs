@@ -2,10 +2,12 @@ using ixbenex.Helpers;
 using ixbenex.Helpers.ApiHelper;
 using ixbenex.Models;
 using ixbenex.ReqParams;
+using norsatec_common_lib.Common.Exceptions;
 using norsatec_common_lib.Common.Utils.HttpUtils;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -30,6 +32,10 @@ namespace ixbenex.Services.AuthService
         #region AUTHENTIFICATION
         public async Task<TalsaFenUser> doAuthenticateToTalsaFenAction_AuthService(string _username, string _password)
         {
+            if (AppParams.D_MODE == AppParams.APP_MODE.SAAS && !mHttpContextAccessor.HttpContext.IsAllowedRemoteCloudApi())
+            {
+                throw new CustomInternalException(-1, "L'API TalsaFen demandée n'est pas autorisée.", new StackTrace().ToString());
+            }
             string remoteCloudApi = AppParams.D_MODE == AppParams.APP_MODE.SAAS ? mHttpContextAccessor.HttpContext.Request.Headers["REMOTE-CLOUD-API"][0] : null;
             string apiUrl = "/api/auth/doAuthenticateAction_Auth";
 
