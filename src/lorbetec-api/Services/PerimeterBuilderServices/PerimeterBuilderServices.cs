@@ -91,7 +91,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
             , string _remoteCloudApi = null)
         {
             return JsonConvert.DeserializeObject<QualeVik.Entities.StartupInfos_MouvementsGcom>(
-                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.GESCOM_MOUVEMENTS
+                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.GCOM_MOUVEMENTS
                     , _xsrfRpToken, _accessTokenRP, _targetIdentifier, _remoteCloudApi)
                 );
         }
@@ -100,7 +100,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
             , string _remoteCloudApi = null)
         {
             return JsonConvert.DeserializeObject<QualeVik.Entities.StartupInfos_SituationGcom>(
-                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.GESCOM_SITUATION
+                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.GCOM_SITUATION
                     , _xsrfRpToken, _accessTokenRP, _targetIdentifier, _remoteCloudApi)
                 );
         }
@@ -109,7 +109,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
             , string _remoteCloudApi = null)
         {
             return JsonConvert.DeserializeObject<QualeVik.Entities.StartupInfos_MouvementsCpta>(
-                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.COMPTA_MOUVEMENTS
+                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.CPTA_MOUVEMENTS
                     , _xsrfRpToken, _accessTokenRP, _targetIdentifier, _remoteCloudApi)
                 );
         }
@@ -118,7 +118,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
             , string _remoteCloudApi = null)
         {
             return JsonConvert.DeserializeObject<QualeVik.Entities.StartupInfos_SituationCpta>(
-                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.COMPTA_SITUATION
+                    await _doGetStartupInfosAction_PerimeterBuilder(_user, QualeVik.Models.TALSAFEN_CONTEXT.CPTA_SITUATION
                     , _xsrfRpToken, _accessTokenRP, _targetIdentifier, _remoteCloudApi)
                 );
         }
@@ -139,16 +139,16 @@ namespace ixbenex.Services.PerimeterBuilderServices
             string apiUrl = null;
             switch (_context)
             {
-                case QualeVik.Models.TALSAFEN_CONTEXT.GESCOM_MOUVEMENTS:
+                case QualeVik.Models.TALSAFEN_CONTEXT.GCOM_MOUVEMENTS:
                     apiUrl = "/api/mouvementsgcom/doGetStartupInfos_MouvementsGcom";
                     break;
-                case QualeVik.Models.TALSAFEN_CONTEXT.GESCOM_SITUATION:
+                case QualeVik.Models.TALSAFEN_CONTEXT.GCOM_SITUATION:
                     apiUrl = "/api/situationgcom/doGetStartupInfos_SituationGcom";
                     break;
-                case QualeVik.Models.TALSAFEN_CONTEXT.COMPTA_MOUVEMENTS:
+                case QualeVik.Models.TALSAFEN_CONTEXT.CPTA_MOUVEMENTS:
                     apiUrl = "/api/mouvementscpta/doGetStartupInfos_MouvementsCpta";
                     break;
-                case QualeVik.Models.TALSAFEN_CONTEXT.COMPTA_SITUATION:
+                case QualeVik.Models.TALSAFEN_CONTEXT.CPTA_SITUATION:
                     apiUrl = "/api/situationcpta/doGetStartupInfos_SituationCpta";
                     break;
                 default:
@@ -178,8 +178,8 @@ namespace ixbenex.Services.PerimeterBuilderServices
                 targetidentifier = mHttpContextAccessor.HttpContext.Request.Headers["TARGETIDENTIFIER"][0],
                 remoteCloudApi = AppParams.D_MODE == AppParams.APP_MODE.SAAS ? mHttpContextAccessor.HttpContext.Request.Headers["REMOTE-CLOUD-API"][0] : null;
 
-            if ((_perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.GESCOM_MOUVEMENTS || _perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.GESCOM_SITUATION) && !_licenceHasGescomOption()
-                || (_perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.COMPTA_MOUVEMENTS || _perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.COMPTA_SITUATION) && !_licenceHasComptaOption())
+            if ((_perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.GCOM_MOUVEMENTS || _perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.GCOM_SITUATION) && !_licenceHasGescomOption()
+                || (_perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.CPTA_MOUVEMENTS || _perimetre.CONTEXT_ID == TALSAFEN_CONTEXT.CPTA_SITUATION) && !_licenceHasComptaOption())
             {
                 throw new CustomInternalException(-1, "Erreur lors de la création du périmètre. Le domaine sélectionné n'est pas inclus dans votre licence.", new StackTrace().ToString());
             }
@@ -193,16 +193,16 @@ namespace ixbenex.Services.PerimeterBuilderServices
             string apiUrl = null;
             switch (_perimetre.CONTEXT_ID)
             {
-                case TALSAFEN_CONTEXT.GESCOM_MOUVEMENTS:
+                case TALSAFEN_CONTEXT.GCOM_MOUVEMENTS:
                     apiUrl = "/api/mouvementsgcom/doSavePerimetreAction_MouvementsGcom";
                     break;
-                case TALSAFEN_CONTEXT.GESCOM_SITUATION:
+                case TALSAFEN_CONTEXT.GCOM_SITUATION:
                     apiUrl = "/api/situationgcom/doSavePerimetreAction_SituationGcom";
                     break;
-                case TALSAFEN_CONTEXT.COMPTA_MOUVEMENTS:
+                case TALSAFEN_CONTEXT.CPTA_MOUVEMENTS:
                     apiUrl = "/api/mouvementscpta/doSavePerimetreAction_MouvementsCpta";
                     break;
-                case TALSAFEN_CONTEXT.COMPTA_SITUATION:
+                case TALSAFEN_CONTEXT.CPTA_SITUATION:
                     apiUrl = "/api/situationcpta/doSavePerimetreAction_SituationCpta";
                     break;
                 default:
@@ -230,7 +230,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
                 #region Init Filtres
                 switch (_perimetre.CONTEXT_ID)
                 {
-                    case TALSAFEN_CONTEXT.GESCOM_MOUVEMENTS:
+                    case TALSAFEN_CONTEXT.GCOM_MOUVEMENTS:
                         retPerim.PERIMETRE_GCOM.DS_NAME = _perimetre.PERIMETRE_GCOM.DS_NAME;
                         //DS_VENTE
                         retPerim.PERIMETRE_GCOM.DS_VENTE.PERIODE_CIBLEE = _perimetre.PERIMETRE_GCOM.DS_VENTE.PERIODE_CIBLEE;
@@ -289,7 +289,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
                             retPerim.PERIMETRE_GCOM.DS_STOCK_MVTS.TYPES_DOCUMENTS = new List<string>();
 
                         break;
-                    case TALSAFEN_CONTEXT.GESCOM_SITUATION:
+                    case TALSAFEN_CONTEXT.GCOM_SITUATION:
                         retPerim.PERIMETRE_SITUATIONGCOM.DS_NAME = _perimetre.PERIMETRE_SITUATIONGCOM.DS_NAME;
 
                         //DS_SITUATION_DOCUMENTS
@@ -362,7 +362,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
                             retPerim.PERIMETRE_SITUATIONGCOM.DS_LISTE_REGLEMENTS.FILTRES = new Dictionary<string, List<string>>();
 
                         break;
-                    case TALSAFEN_CONTEXT.COMPTA_MOUVEMENTS:
+                    case TALSAFEN_CONTEXT.CPTA_MOUVEMENTS:
                         retPerim.PERIMETRE_MOUVEMENTSCPTA.DS_NAME = _perimetre.PERIMETRE_MOUVEMENTSCPTA.DS_NAME;
 
                         //DS_GRAND_LIVRE_GENERAL
@@ -393,7 +393,7 @@ namespace ixbenex.Services.PerimeterBuilderServices
                             retPerim.PERIMETRE_MOUVEMENTSCPTA.DS_GRAND_LIVRE_ANALYTIQUE.FILTRES = new Dictionary<string, List<string>>();
 
                         break;
-                    case TALSAFEN_CONTEXT.COMPTA_SITUATION:
+                    case TALSAFEN_CONTEXT.CPTA_SITUATION:
                         retPerim.PERIMETRE_SITUATIONCPTA.DS_NAME = _perimetre.PERIMETRE_SITUATIONCPTA.DS_NAME;
 
                         //DS_JUSTIFICATIF_SOLDE_TIERS
