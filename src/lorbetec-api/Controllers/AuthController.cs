@@ -7,6 +7,7 @@ using norsatec_common_lib.Common.Api.AuthApiUtils;
 using norsatec_common_lib.Common.Exceptions;
 using norsatec_common_lib.Common.Models;
 using com.fenvaren.helpers.RSAHelper;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Net;
@@ -53,7 +54,7 @@ namespace ixbenex.Controllers
             }
             catch (CustomInternalException e)
             {
-                if (e.ErrorCode == 401)
+                if (e.ErrorCode == StatusCodes.Status401Unauthorized)
                 {
                     throw new CustomApiException(HttpStatusCode.Unauthorized, e.ErrorCode, "Identifiants incorrects !", e.ReasonPhrase, e.ErrorStackTrace);
                 }

@@ -1,5 +1,6 @@
 using ixbenex.Helpers;
 using norsatec_common_lib.Common.Api.AuthApiUtils;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.Extensions.DependencyInjection;
@@ -21,7 +22,7 @@ namespace ixbenex.Filters
         {
             if (!context.HttpContext.Request.Headers.ContainsKey(HeaderNames.Authorization))
             {
-                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                context.Result = new JsonResult(new ResponseMessage<string>("Unauthorized")) { StatusCode = StatusCodes.Status401Unauthorized };
                 return;
             }
 
@@ -34,7 +35,7 @@ namespace ixbenex.Filters
             var user = await authApiUtils.doGetUserByTokenAction_cclAuthApiUtils(appToken, accessToken);
             if (user == null)
             {
-                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                context.Result = new JsonResult(new ResponseMessage<string>("Unauthorized")) { StatusCode = StatusCodes.Status401Unauthorized };
                 return;
             }
             

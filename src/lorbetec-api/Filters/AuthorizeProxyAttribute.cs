@@ -1,5 +1,6 @@
 using ixbenex.Helpers;
 using ixbenex.Models;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
 using System.Threading.Tasks;
@@ -20,13 +21,13 @@ namespace ixbenex.Filters
         {
             if (!context.HttpContext.Request.Headers.ContainsKey(XSRF_RP_HEADER_NAME))
             {
-                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                context.Result = new JsonResult(new ResponseMessage<string>("Unauthorized")) { StatusCode = StatusCodes.Status401Unauthorized };
                 return;
             }
 
             if (!context.HttpContext.Request.Headers.ContainsKey(ACCESS_TOKEN_RP_HEADER_NAME))
             {
-                context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                context.Result = new JsonResult(new ResponseMessage<string>("Unauthorized")) { StatusCode = StatusCodes.Status401Unauthorized };
                 return;
             }
 
@@ -34,7 +35,7 @@ namespace ixbenex.Filters
             {
                 if (!context.HttpContext.Request.Headers.ContainsKey(REMOTE_CLOUD_API_HEADER_NAME) || !context.HttpContext.IsAllowedRemoteCloudApi())
                 {
-                    context.Result = new JsonResult(new b<string>("Unauthorized")) { StatusCode = 401 };
+                    context.Result = new JsonResult(new ResponseMessage<string>("Unauthorized")) { StatusCode = StatusCodes.Status401Unauthorized };
                     return;
                 }
             }

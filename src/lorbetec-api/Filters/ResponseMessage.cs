@@ -1,11 +1,11 @@
 namespace ixbenex.Filters
 {
     //Corps de la réponse 401 des filtres d'autorisation
-    public class b<T>
+    public class ResponseMessage<T>
     {
         public T message { get; set; }
 
-        public b(T _message)
+        public ResponseMessage(T _message)
         {
             message = _message;
         }
