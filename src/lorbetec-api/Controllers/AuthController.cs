@@ -42,13 +42,13 @@ namespace ixbenex.Controllers
             {
                 string username = mRsaHelper.Decrypt(_reqParams.UserName);
                 string password = mRsaHelper.Decrypt(_reqParams.Password);
-                Models.TalsaFenUser mTalsaFenUser = await mAuthService.doAuthenticateToTalsaFenAction_AuthService(username, password);
-                string xsrfToken = mAppTokenHelper.doGetAppTokenFromId(mTalsaFenUser.XSRF_APP_TOKEN_ID);
-                mTalsaFenUser.USERNAME = username;
+                Models.TalsaFenUser talsaFenUser = await mAuthService.doAuthenticateToTalsaFenAction_AuthService(username, password);
+                string xsrfToken = mAppTokenHelper.doGetAppTokenFromId(talsaFenUser.XSRF_APP_TOKEN_ID);
+                talsaFenUser.USERNAME = username;
                 return new Models.AppAuthenticatedToken()
                 {
-                    User = mTalsaFenUser,
-                    AccessTokenRP = mTalsaFenUser.access_token,
+                    User = talsaFenUser,
+                    AccessTokenRP = talsaFenUser.access_token,
                     XsrfRPToken = xsrfToken
                 };
             }
@@ -71,7 +71,6 @@ namespace ixbenex.Controllers
         {
             try
             {
-                string accessToken = _reqParams.AccessToken;
                 IcclAuthApiUtils authApiUtils = new cclAuthApiUtils(mClientFactory, mApiHelper.RemoteApiUrl);
                 string appToken = await authApiUtils.doGetAppTokenAction_cclAuthApiUtils(NORSATEC_APPLICATION_ID.NORSATEC_HUB);
                 return await authApiUtils.doRefreshAuthenticationTokenAction_cclAuthApiUtils(appToken, _reqParams.AccessToken, _reqParams.RefreshToken);

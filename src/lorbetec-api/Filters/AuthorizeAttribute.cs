@@ -27,10 +27,10 @@ namespace ixbenex.Filters
             }
 
             //Vérification du token d'api via AuthApi
-            IHttpClientFactory mHttpClientFactory = context.HttpContext.RequestServices.GetService<IHttpClientFactory>();
-            string mRemoteApiUrl = context.HttpContext.GetHostAddress();
+            IHttpClientFactory httpClientFactory = context.HttpContext.RequestServices.GetService<IHttpClientFactory>();
+            string remoteApiUrl = context.HttpContext.GetHostAddress();
             string accessToken = context.HttpContext.Request.Headers[HeaderNames.Authorization].ToString().Split(' ')[1];
-            var authApiUtils = new cclAuthApiUtils(mHttpClientFactory, mRemoteApiUrl);
+            var authApiUtils = new cclAuthApiUtils(httpClientFactory, remoteApiUrl);
             string appToken = await authApiUtils.doGetAppTokenAction_cclAuthApiUtils(norsatec_common_lib.Common.Models.NORSATEC_APPLICATION_ID.NORSATEC_HUB);
             var user = await authApiUtils.doGetUserByTokenAction_cclAuthApiUtils(appToken, accessToken);
             if (user == null)
