@@ -6,17 +6,17 @@ using System.Text;
 
 namespace ixbenex.Helpers
 {
-    // This constant determines the number of iterations for the password bytes generation function.
     public class StringCipherHelper
     {
         private const int Keysize = 128;
+        // This constant determines the number of iterations for the password bytes generation function.
         private const int DerivationIterations = 1000;
 
         //Encrypt
         public string Encrypt(string _plainText, string _encryptionKey)
         {
-            var saltStringBytes = Generate256BitsOfRandomEntropy();
-            var ivStringBytes = Generate256BitsOfRandomEntropy();
+            var saltStringBytes = Generate128BitsOfRandomEntropy();
+            var ivStringBytes = Generate128BitsOfRandomEntropy();
             var plainTextBytes = Encoding.UTF8.GetBytes(_plainText);
 
             using var password = new Rfc2898DeriveBytes(_encryptionKey, saltStringBytes, DerivationIterations);
@@ -60,7 +60,7 @@ namespace ixbenex.Helpers
             return Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
         }
 
-        private static byte[] Generate256BitsOfRandomEntropy()
+        private static byte[] Generate128BitsOfRandomEntropy()
         {
             var randomBytes = new byte[16]; // 16 Bytes will give us 128 bits.
             using (var rngCsp = new RNGCryptoServiceProvider())
