@@ -1,4 +1,11 @@
+using ixbenex.Filters;
 using ixbenex.Models;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Abstractions;
+using Microsoft.AspNetCore.Mvc.Filters;
+using Microsoft.AspNetCore.Routing;
+using Microsoft.Net.Http.Headers;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
@@ -32,6 +39,19 @@ namespace lorbetec_api.Tests
                 headers["REMOTE-CLOUD-API"] = ApiFactory.UnlistedRemoteUrl;
                 response = await api.CreateClient().SendAsync(ApiFactory.Request(HttpMethod.Get, "api/Alias/doGetAliasesAction_Alias", headers));
                 Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+            }
+        }
+
+        [Fact]
+        public async Task AuthorizationWithoutItsTokenAnswers401()
+        {
+            using (ApiFactory api = new ApiFactory(AppParams.APP_MODE.ONPREMISE))
+            {
+                DefaultHttpContext httpContext = new DefaultHttpContext() { RequestServices = api.Services };
+                httpContext.Request.Headers[HeaderNames.Authorization] = "Bearer";
+                AuthorizationFilterContext context = new AuthorizationFilterContext(new ActionContext(httpContext, new RouteData(), new ActionDescriptor()), new List<IFilterMetadata>());
+                await new AuthorizeAttribute().OnAuthorizationAsync(context);
+                Assert.Equal(StatusCodes.Status401Unauthorized, ((JsonResult)context.Result).StatusCode);
             }
         }
     }

@@ -20,7 +20,7 @@ namespace ixbenex.Filters
 
         public async Task OnAuthorizationAsync(AuthorizationFilterContext context)
         {
-            if (!context.HttpContext.Request.Headers.ContainsKey(HeaderNames.Authorization))
+            if (!context.HttpContext.Request.Headers.ContainsKey(HeaderNames.Authorization) || context.HttpContext.Request.Headers[HeaderNames.Authorization].ToString().Split(' ').Length < 2)
             {
                 context.Result = new JsonResult(new ResponseMessage<string>("Unauthorized")) { StatusCode = StatusCodes.Status401Unauthorized };
                 return;
